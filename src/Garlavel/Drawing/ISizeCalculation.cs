@@ -1,0 +1,12 @@
+using System.Runtime.InteropServices;
+
+
+namespace Garlavel.Drawing {
+    /// <summary>
+    /// Implementers derive a drawing size from the matrix width alone.
+    /// </summary>
+    [ComVisible(false)]
+    interface ISizeCalculation {
+        DrawingSize GetSize(int matrixWidth);
+    }
+}

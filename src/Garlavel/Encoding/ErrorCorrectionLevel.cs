@@ -1,0 +1,11 @@
+namespace Garlavel.Encoding {
+    /// <summary>
+    /// L is 0, so an unset ErrorCorrectionLevel field means L.
+    /// </summary>
+    internal enum ErrorCorrectionLevel {
+        L = 0,
+        M,
+        Q,
+        H
+    }
+}

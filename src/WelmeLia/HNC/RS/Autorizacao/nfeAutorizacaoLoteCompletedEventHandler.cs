@@ -1,0 +1,15 @@
+using System.CodeDom.Compiler;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Xml.Serialization;
+
+namespace WelmeLia.HNC.RS.Autorizacao
+{
+    [GeneratedCode("System.Web.Services", "4.6.1087.0")]
+    public delegate void nfeAutorizacaoLoteCompletedEventHandler(object sender, nfeAutorizacaoLoteCompletedEventArgs e);
+
+    [GeneratedCode("System.Web.Services", "4.6.1087.0")]
+    public delegate void nfeAutorizacaoLoteZipCompletedEventHandler(object sender, nfeAutorizacaoLoteZipCompletedEventArgs e);
+    
+    
+}
