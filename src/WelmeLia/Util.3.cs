@@ -5,11 +5,11 @@ using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
-using Garlavel;
-using Garlavel.Drawing;
-using Garlavel.Pdf;
-using Garlavel.Pdf.IO;
-using Garlavel.Drawing.Layout;
+using PdfSharpCore;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.IO;
+using PdfSharpCore.Drawing.Layout;
 
 namespace WelmeLia
 {

@@ -11,7 +11,7 @@ using System.Web.Services.Protocols;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
-using GarlavelPdf;
+using PdfSharpCore.Pdf;
 using System.Security.Authentication;
 using System.Net.Security;
 
@@ -327,7 +327,7 @@ namespace WelmeLia
                 evento.infEvento.detEvento.versao = TEventoInfEventoDetEventoVersao.Item100;
                 evento.infEvento.detEvento.xCorrecao = txtCorrecao;
 
-                evento.infEvento.tpAmb = tipoAmbiente == 1 ? TAmb.Item1 : TAmb.Item2;
+                evento.infEvento.tpAmb = tipoAmbiente == 1 ? TAmb.Producao : TAmb.Homologacao;
                 evento.infEvento.tpEvento = TEventoInfEventoTpEvento.CartaCorrecao;
                 evento.infEvento.verEvento = TEventoInfEventoVerEvento.Item100;
                 // The condition-of-use text must match the fixed wording the schema allows, which
@@ -554,7 +554,7 @@ namespace WelmeLia
                 evento.infEvento.detEvento.nProt = nProtocolo;
                 evento.infEvento.detEvento.xJust = justificativa;
 
-                evento.infEvento.tpAmb = tipoAmbiente == 1 ? TAmb.Item1 : TAmb.Item2;
+                evento.infEvento.tpAmb = tipoAmbiente == 1 ? TAmb.Producao : TAmb.Homologacao;
                 evento.infEvento.tpEvento = TEventoInfEventoTpEvento.Cancelamento;
                 evento.infEvento.verEvento = TEventoInfEventoVerEvento.Item100;
 

@@ -114,7 +114,7 @@ namespace WelmeLia
                     // Signing must come before schema validation, because the schema requires the
                     // Signature element.
                     Situacoes retorno = assinaturaDigital.Assinar(NFe, GetUri(SUris.Autorizacao), this.fCertificado);
-                    if (retorno == Situacoes.OK)
+                    if (retorno == Situacoes.Ok)
                         NFeAssinada = assinaturaDigital.XMLStringAssinado;
                     else
                     {
@@ -545,7 +545,7 @@ namespace WelmeLia
             TInutNFe_NFe.infInut.Id = "ID" + cUF + ano + CNPJ + modelo + serie.PadLeft(3, '0') + nroNFeInicial.PadLeft(9, '0') + nroNFeFinal.PadLeft(9, '0');
             TInutNFe_NFe.infInut.mod = (modelo == "55") ? TMod.Item55 : TMod.Item65;
             TInutNFe_NFe.infInut.serie = serie;
-            TInutNFe_NFe.infInut.tpAmb = (tipoAmbiente == 1) ? TAmb.Item1 : TAmb.Item2;
+            TInutNFe_NFe.infInut.tpAmb = (tipoAmbiente == 1) ? TAmb.Producao : TAmb.Homologacao;
             TInutNFe_NFe.infInut.nNFIni = nroNFeInicial;
             TInutNFe_NFe.infInut.nNFFin = nroNFeFinal;
             TInutNFe_NFe.infInut.CNPJ = CNPJ;
@@ -589,7 +589,7 @@ namespace WelmeLia
                 // The serialized request is signed as text, then parsed back into the object. This
                 // way the Signature element travels in the object that is sent.
                 Situacoes retorno = assinaturaDigital.Assinar(msgDados, GetUri(SUris.Initulizacao), fCertificado);
-                if (retorno == Situacoes.OK)
+                if (retorno == Situacoes.Ok)
                 {
                     msgDados = assinaturaDigital.XMLStringAssinado;
                     TInutNFe_NFe = (TInutNFe)CarregaXML_STR(msgDados, "TInutNFe");

@@ -13,7 +13,6 @@ using System.Web.Services.Protocols;
 
 using WelmeLia;
 using WelmeLia.SchemaXML;
-using WelmeLia.Info;
 
 namespace WelmeLia
 {
@@ -310,7 +309,7 @@ namespace WelmeLia
                 ValidaXML vxml = new ValidaXML();
                 if (!vxml.Validar(msgDados, arq))
                 {
-                    string s = vxml.Erros;
+                    string s = string.Join(Environment.NewLine, vxml.Erros);
                     cStat = 5505;
                     msgResultado = "5505 - Erro: XML não atende a especificação do Schema XML";
                     // On a schema failure the message is returned in place of the document text,
@@ -482,7 +481,7 @@ namespace WelmeLia
                 ValidaXML vxml = new ValidaXML();
                 if (!vxml.Validar(msgDados, arq))
                 {
-                    string s = vxml.Erros;
+                    string s = string.Join(Environment.NewLine, vxml.Erros);
                     cStat = 5505;
                     msgResultado = "5505 - Erro: XML não atende a especificação do Schema XML";
                     return msgResultado;
@@ -647,7 +646,7 @@ namespace WelmeLia
                 if (!string.IsNullOrEmpty(xJust))
                     _evento.infEvento.detEvento.xJust = xJust;
 
-                _evento.infEvento.tpAmb = tipoAmbiente == 1 ? TAmb.Item1 : TAmb.Item2;
+                _evento.infEvento.tpAmb = tipoAmbiente == 1 ? TAmb.Producao : TAmb.Homologacao;
                 _evento.infEvento.verEvento = TEventoInfEventoVerEvento.Item100;
                 _evento.infEvento.tpEvento = idTpEvento;
 
@@ -659,7 +658,7 @@ namespace WelmeLia
                 string _idLote = GetIdLote('C', Int32.Parse(chnfe.Substring(25, 9)), Int32.Parse(chnfe.Substring(22, 3)), 1);
 
                 // Model "55" at key positions 20–21 selects NFe; anything else is treated as NFCe.
-                fMod = (chnfe.Substring(20, 2) == "55") ? TMod.NFe : TMod.NFCe;
+                fMod = (chnfe.Substring(20, 2) == "55") ? TMod.Item55 : TMod.Item65;
                 fAmbiente = _evento.infEvento.tpAmb;
                 fUF = GetCodUfIBGE(chnfe.Substring(0, 2));
 
@@ -702,7 +701,7 @@ namespace WelmeLia
                 // Only the event element is signed. The signed XML is deserialized again so the
                 // signature ends up in the event that is sent.
                 Situacoes retAssinador = ad.Assinar(GetXML(_evento), GetUri(SUris.Evento), fCertificado);
-                if (retAssinador == Situacoes.AssinaturaOK)
+                if (retAssinador == Situacoes.Ok)
                 {
                     strXmlAssinado = ad.XMLStringAssinado;
                 }

@@ -18,9 +18,9 @@ namespace WelmeLia
         /// <summary>
         /// These defaults are model 55, production environment and UF MG.
         /// </summary>
-        private TMod fMod = TMod.mod55;
-        private TAmb fAmbiente = TAmb.taProducao;
-        private TCodUfIBGE fUF = TCodUfIBGE.UFMG;
+        private TMod fMod = TMod.Item55;
+        private TAmb fAmbiente = TAmb.Producao;
+        private TCodUfIBGE fUF = TCodUfIBGE.MinasGerais;
         private System.Security.Cryptography.X509Certificates.X509Certificate2 fCertificado;
         private string fNomeCertificado = string.Empty;
 
