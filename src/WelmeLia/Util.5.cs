@@ -765,7 +765,24 @@ namespace WelmeLia
             //##Inicializa os parametros de saida
             codigoBarras = "";
             msgResultado = "";
-            return -1;
+            if (string.IsNullOrEmpty(cUF))
+            {
+                msgResultado = "5702 - Erro: O parâmetro cUF não informado, ou inválido";
+                return 5702;
+            }
+            if (string.IsNullOrEmpty(CNPJ))
+            {
+                msgResultado = "5703 - Erro: O parâmetro CNPJ não informado";
+                return 5703;
+            }
+            //##cUF(2) tpEmis(1) CNPJ(14) vNF em centavos(14) ICMS próprio(1) ICMS ST(1) dia da emissão(2) DV(1)
+            string codigo = cUF + tipoEmissao + CNPJ.PadLeft(14, '0')
+                + Math.Round(valorTotalNFe * 100).ToString("00000000000000")
+                + (destaqueICMSproprio == 1 ? "1" : "0") + (destaqueICMSST == 1 ? "1" : "0")
+                + dataEmissaoNFe.Day.ToString("00");
+            codigoBarras = codigo + GetcDV(codigo);
+            msgResultado = "5701 - Código de Barras do Formulário de Segurança criado";
+            return 5701;
         }
 
         /// <summary>
