@@ -316,6 +316,7 @@ namespace WelmeLia
                 }
                 catch (SocketException se){throw(se);}
                 catch (WebException we){throw (we);}
+                catch (TargetInvocationException tie) when (tie.InnerException is WebException || tie.InnerException is SocketException) { throw tie.InnerException; }
                 catch (Exception oErro)
                 {
                     string errorMessage = oErro.Message;
