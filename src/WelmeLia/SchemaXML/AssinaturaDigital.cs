@@ -72,7 +72,7 @@ namespace WelmeLia.SchemaXML
                     throw new CryptographicException("o certificado não tem chave privada");
 
                 SignedXml signedXml = new SignedXml(doc);
-                signedXml.SigningKey = certificado.PrivateKey;
+                signedXml.SigningKey = certificado.GetRSAPrivateKey();
                 signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
 
                 Reference reference = new Reference("#" + id);
