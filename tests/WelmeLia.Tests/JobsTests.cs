@@ -229,8 +229,8 @@ namespace WelmeLia.Tests
         public void PegaDadosCertificadoReadsHolderSerialAndValidity()
         {
             string nome = Amostra.Certificado, titular, cnpj, serie, emissor, inicio, fim;
-            int r = u.PegaDadosCertificado(ref nome, out msg, out titular, out cnpj, out serie, out emissor, out inicio, out fim);
-            Assert.Contains(r, new[] { 6001, 6004 });
+            // Under Mono, X509Extension.Format does not decode the otherName of the CNPJ: 6004.
+            Assert.Equal(6004, u.PegaDadosCertificado(ref nome, out msg, out titular, out cnpj, out serie, out emissor, out inicio, out fim));
             Assert.Equal("CN=WELMELIA TESTE LTDA:12345678000195", nome);
             Assert.Equal("WELMELIA TESTE LTDA:12345678000195", titular);
             Assert.Equal(titular, emissor);
@@ -280,6 +280,39 @@ namespace WelmeLia.Tests
 
 namespace WelmeLia.Tests
 {
+    /// <summary>
+    /// The parameter checks of the web-service jobs: the first failing rule wins, and the call
+    /// stops before anything is sent.
+    /// </summary>
+    public class ParametrosTests
+    {
+        private string dados, retWS, msg, p1, p2;
+        private int cStat;
+        private readonly Util u = new Util();
+        private const string Chave = "43261212345678000195550010000000011000000015";
+
+        [Fact]
+        public void TheFirstFailingRuleGivesTheCode()
+        {
+            u.EnviaCCe2G("RS", 3, "", "", out dados, out retWS, out cStat, out msg, Chave, "curta", 0, 0, "", out p1, out p2, "", "", "", "");
+            Assert.Equal(5201, cStat);
+            u.EnviaCCe2G("RS", 2, "C", "1.00", out dados, out retWS, out cStat, out msg, Chave, "curta", 0, 0, "", out p1, out p2, "", "", "", "");
+            Assert.Equal(6147, cStat);
+            u.EnviaCCe2G("RS", 2, "C", "1.00", out dados, out retWS, out cStat, out msg, Chave, "correcao com texto longo", 0, 0, "ontem", out p1, out p2, "", "", "", "");
+            Assert.Equal(6151, cStat);
+            u.CancelaNFEvento("RS", 1, "C", "1.00", out dados, out retWS, out cStat, out msg, Chave, "123", "curta", "", out p1, out p2, "", "", "", "");
+            Assert.Equal(6108, cStat);
+            u.CancelaNFEvento("RS", 1, "C", "1.00", out dados, out retWS, out cStat, out msg, Chave + "1", "123", "curta", "", out p1, out p2, "", "", "", "");
+            Assert.Equal(6105, cStat);
+            u.InutilizaNroNF2G("", 9, "", "", out dados, out retWS, out cStat, out msg, "", "2026", "", "", "", "", "", "", out p1, out p2, "", "", "", "");
+            Assert.Equal(6141, cStat);
+            u.InutilizaNroNF2G("RS", 2, "C", "4.00", out dados, out retWS, out cStat, out msg, "43", "2026", "1", "55", "1000", "1", "2", "justificativa longa", out p1, out p2, "", "", "", "");
+            Assert.Equal(6132, cStat);
+            Assert.Equal(6701, u.ConsultaCad2G("RS", 2, "C", "", out dados, out retWS, out msg, "", "1", "", "", ""));
+            Assert.Equal(6141, u.ConsultaNF2G("", 2, "C", "4.00", out dados, out retWS, out msg, Chave, "", "", ""));
+        }
+    }
+
     /// <summary>
     /// Outside the Sefaz collection, so the stand-in is not running: the configured port refuses.
     /// </summary>

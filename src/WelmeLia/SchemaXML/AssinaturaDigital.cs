@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Xml;
@@ -41,12 +40,6 @@ namespace WelmeLia.SchemaXML
                 return Situacoes.XMLInvalido;
             }
 
-            if (string.IsNullOrEmpty(tag))
-            {
-                mensagemResultado = "A tag de assinatura não foi informada";
-                return Situacoes.XMLInvalido;
-            }
-
             XmlNodeList tags = doc.GetElementsByTagName(tag, "*");
             if (tags.Count == 0)
             {
@@ -60,17 +53,9 @@ namespace WelmeLia.SchemaXML
                 mensagemResultado = string.Format("A tag de assinatura {0} não tem o atributo Id", tag);
                 return Situacoes.XMLInvalido;
             }
-            if (!(elemento.ParentNode is XmlElement))
-            {
-                mensagemResultado = string.Format("A tag de assinatura {0} não pode ser a raiz do XML", tag);
-                return Situacoes.XMLInvalido;
-            }
 
             try
             {
-                if (certificado == null || !certificado.HasPrivateKey)
-                    throw new CryptographicException("o certificado não tem chave privada");
-
                 SignedXml signedXml = new SignedXml(doc);
                 signedXml.SigningKey = certificado.GetRSAPrivateKey();
                 signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
