@@ -195,7 +195,7 @@ namespace WelmeLia.Tests
             Assert.True(cStat == 138, resultado);
             Assert.Equal("procNFe_v4.00.xsd", schema);
             Assert.Equal(15, nsu.Length);
-            Assert.StartsWith("<nfeProc", doc.Substring(doc.IndexOf('<', 1) - (doc.StartsWith("<?xml") ? 0 : doc.IndexOf('<', 1))));
+            Assert.StartsWith("<nfeProc", doc);
             Assert.Contains(nProt, doc);
         }
 
