@@ -623,6 +623,7 @@ namespace WelmeLia
                 {
                     if (wsProxy != null) wsProxy.Dispose();
                 }
+                msgRetWS = GetXML(retorno);
                 // The per-event result below overrides this batch status when the service returns
                 // one.
                 cStat = Convert.ToInt32(retorno.cStat);
@@ -632,6 +633,14 @@ namespace WelmeLia
                 {
                     cStat = Convert.ToInt32(retorno.retEvento[0].infEvento.cStat);
                     msgResultado = string.Format("{0} - {1}", cStat, retorno.retEvento[0].infEvento.xMotivo);
+                    if (!string.IsNullOrEmpty(retorno.retEvento[0].infEvento.nProt))
+                    {
+                        nProtocoloCanc = retorno.retEvento[0].infEvento.nProt;
+                    }
+                    if (!string.IsNullOrEmpty(retorno.retEvento[0].infEvento.dhRegEvento))
+                    {
+                        dProtocoloCanc = retorno.retEvento[0].infEvento.dhRegEvento;
+                    }
 
                     TProcEvento proc = (TProcEvento)XmlClassFactory("TProcEvento", -1);
                     proc.evento = evento;

@@ -584,6 +584,12 @@ namespace WelmeLia
             if (cStat != 0)
                 return string.Empty;
 
+            EnviaManDest_Valida_Parametros(siglaWS, tipoAmbiente, nomeCertificado, versao, out msgDados, out msgRetWS, out cStat, out msgResultado,
+                chnfe, CNPJAutor, dhEvento, tpEvento, xJust, out nProtocolo, out dhProtocolo, proxy, usuario, senha, licenca);
+
+            if (cStat != 0)
+                return string.Empty;
+
             TEvento _evento = null;
             TEnvEvento _eventos = null;
             TRetEnvEvento _retEvento = null;
@@ -721,6 +727,7 @@ namespace WelmeLia
                 {
                     _retEvento = EnviarEnvelopeEvento(proxy1, _eventos);
                 }
+                msgRetWS = GetXML(_retEvento);
                 cStat = Convert.ToInt32(_retEvento.cStat);
                 msgResultado = string.Format("{0} - {1}", cStat, _retEvento.xMotivo);
                 // When a per-event result exists, its cStat and message replace the lot-level

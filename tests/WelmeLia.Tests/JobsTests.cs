@@ -304,6 +304,9 @@ namespace WelmeLia.Tests
             Assert.Equal(6108, cStat);
             u.CancelaNFEvento("RS", 1, "C", "1.00", out dados, out retWS, out cStat, out msg, Chave + "1", "123", "curta", "", out p1, out p2, "", "", "", "");
             Assert.Equal(6105, cStat);
+            u.EnviaManDest("RS", 2, "C", "1.00", out dados, out retWS, out cStat, out msg, Chave, "12345678000195", "2026-12-14T10:00:00", 7, "", out p1, out p2, "", "", "", "");
+            Assert.Equal(6154, cStat);
+            Assert.Equal("", dados);
             u.InutilizaNroNF2G("", 9, "", "", out dados, out retWS, out cStat, out msg, "", "2026", "", "", "", "", "", "", out p1, out p2, "", "", "", "");
             Assert.Equal(6141, cStat);
             u.InutilizaNroNF2G("RS", 2, "C", "4.00", out dados, out retWS, out cStat, out msg, "43", "2026", "1", "55", "1000", "1", "2", "justificativa longa", out p1, out p2, "", "", "", "");

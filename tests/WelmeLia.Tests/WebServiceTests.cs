@@ -33,9 +33,8 @@ namespace WelmeLia.Tests
 
         private string Cancela(string chave, string nProt, int tpAmb = 2)
         {
-            string dProt;
             return new Util().CancelaNFEvento("RS", tpAmb, Amostra.Certificado, "1.00", out dados, out retWS, out cStat, out resultado, chave, nProt,
-                "Cancelamento por erro de digitacao", "", out protocolo, out dProt, "", "", "", "");
+                "Cancelamento por erro de digitacao", "", out protocolo, out dhProtocolo, "", "", "", "");
         }
 
         private string Inutiliza(string modelo, int inicio, int fim, int tpAmb = 2)
@@ -112,7 +111,14 @@ namespace WelmeLia.Tests
             string proc = Cancela(chave, nProt);
             Assert.True(cStat == 135, resultado);
             Assert.StartsWith("<?xml", proc);
-            Assert.Contains("<procEventoNFe", proc);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(proc);
+            Assert.Equal("procEventoNFe", doc.DocumentElement.LocalName);
+            XmlElement retEvento = (XmlElement)doc.GetElementsByTagName("retEvento")[0];
+            Assert.Equal(retEvento.GetElementsByTagName("nProt")[0].InnerText, protocolo);
+            Assert.Equal(retEvento.GetElementsByTagName("dhRegEvento")[0].InnerText, dhProtocolo);
+            Assert.StartsWith("<?xml", retWS);
+            Assert.Contains("<retEnvEvento", retWS);
             Assert.Equal(101, Consulta(chave));
         }
 
@@ -141,6 +147,8 @@ namespace WelmeLia.Tests
             Assert.True(cStat == 135, resultado);
             Assert.Contains("<tpEvento>210210</tpEvento>", proc);
             Assert.Contains("<cOrgao>91</cOrgao>", proc);
+            Assert.Contains("<retEnvEvento", retWS);
+            Assert.Contains(protocolo, retWS);
             Manifesta(chave, CNPJOutro, 0);
             Assert.Equal(593, cStat);
         }
