@@ -146,7 +146,7 @@ namespace WelmeLia
                     sb.Append("<ICMS30>");
                     sb.AppendFormat("<orig>{0}</orig>", orig);
                     sb.AppendFormat("<CST>{0}</CST>", CST);
-                    sb.AppendFormat("<modBC>{0}</modBC>", modBC);
+                    sb.AppendFormat("<modBCST>{0}</modBCST>", modBCST);
                     sb.AppendFormat("<pMVAST>{0}</pMVAST>", Double_To_String(pMVAST, 2));
                     sb.AppendFormat("<pRedBCST>{0}</pRedBCST>", Double_To_String(pRedBCST, 2));
                     sb.AppendFormat("<vBCST>{0}</vBCST>", Double_To_String(vBCST, 2));
@@ -425,7 +425,7 @@ namespace WelmeLia
                         // values also pass it.
                         if (pMVAST != 0 && pRedBCST != 0 && vBCST != 0)
                         {
-                            sb.AppendFormat("<modBCST>{0}</modBCST>", Double_To_String(modBCST, 2));
+                            sb.AppendFormat("<modBCST>{0}</modBCST>", modBCST);
                             sb.AppendFormat("<pMVAST>{0}</pMVAST>", Double_To_String(pMVAST, 2));
                             sb.AppendFormat("<pRedBCST>{0}</pRedBCST>", Double_To_String(pRedBCST, 2));
                             sb.AppendFormat("<vBCST>{0}</vBCST>", Double_To_String(vBCST, 2));

@@ -175,10 +175,10 @@ namespace WelmeLia
             StringBuilder xmlString = new StringBuilder();
 
             // Names and addresses are trimmed before the empty checks, so a value of only spaces
-            // is treated as empty and its tag is omitted.
-            if (xEnder != null) xEnder = xEnder.Trim();
-            if (xMun != null) xMun = xMun.Trim();
-            if (xNome != null) xNome = xNome.Trim();
+            // is treated as empty and its tag is omitted; they are then escaped as XML text.
+            if (xEnder != null) xEnder = System.Security.SecurityElement.Escape(xEnder.Trim());
+            if (xMun != null) xMun = System.Security.SecurityElement.Escape(xMun.Trim());
+            if (xNome != null) xNome = System.Security.SecurityElement.Escape(xNome.Trim());
 
             xmlString.Append("<transporta>");
             // CNPJ takes precedence; CPF is written only when CNPJ is empty, and then even if CPF
@@ -356,9 +356,7 @@ namespace WelmeLia
 
             xmlString.Append("<detPag>");
             xmlString.AppendFormat("<tPag>{0}</tPag>", tPag);
-            // A vPag of zero or less leaves the vPag tag out entirely.
-            if (vPag > 0)
-                xmlString.AppendFormat("<vPag>{0}</vPag>", Convert.ToString(Double_To_String(vPag,2)));
+            xmlString.AppendFormat("<vPag>{0}</vPag>", Convert.ToString(Double_To_String(vPag,2)));
             // The card sub-group is created only when tpIntegra is given; CNPJ, tBand and cAut are
             // ignored without it.
             if (!string.IsNullOrEmpty(tpIntegra_Opc))

@@ -357,6 +357,9 @@ namespace WelmeLia
                 xml.Append("</CIDE>");
             }
 
+            if (!string.IsNullOrEmpty(encerrante_Opc))
+                xml.Append(encerrante_Opc);
+
             xml.Append("</comb>");
 
             return xml.ToString();
@@ -394,11 +397,15 @@ namespace WelmeLia
 
             xml.Append("<dest>");
 
-            // CNPJ takes precedence. CPF is written only when CNPJ is null or empty, and then it
-            // is written even if it is empty too.
+            // CNPJ takes precedence, then CPF; a foreign buyer with neither gets idEstrangeiro.
+            // Otherwise CPF is written even if it is empty too.
             if (!string.IsNullOrEmpty(_CNPJ))
             {
                 xml.AppendFormat("<CNPJ>{0}</CNPJ>", _CNPJ);
+            }
+            else if (string.IsNullOrEmpty(_CPF) && !string.IsNullOrEmpty(_idEstrangeiro))
+            {
+                xml.AppendFormat("<idEstrangeiro>{0}</idEstrangeiro>", _idEstrangeiro);
             }
             else
             {
@@ -560,8 +567,8 @@ namespace WelmeLia
                 // 12,5 come out as "12.50". The tag is omitted for zero or negative totals.
                 xml.AppendFormat("<vTotTrib>{0}</vTotTrib>", _vTotTrib.ToString("0.00").Replace(",", "."));
             }
-            // The fragments are appended verbatim in this fixed order: ICMS, IPI, II, PIS, PISST,
-            // COFINS, COFINSST, ISSQN, ICMSUFDest. Reordering these blocks changes the element
+            // The fragments are appended verbatim in this fixed order: ICMS, IPI, II, ISSQN, PIS,
+            // PISST, COFINS, COFINSST, ICMSUFDest. Reordering these blocks changes the element
             // order of the output.
             if (!string.IsNullOrEmpty(_icms))
             {
@@ -574,6 +581,10 @@ namespace WelmeLia
             if (!string.IsNullOrEmpty(_ii))
             {
                 xml.Append(_ii);
+            }
+            if (!string.IsNullOrEmpty(_issqn))
+            {
+                xml.Append(_issqn);
             }
             if (!string.IsNullOrEmpty(_pis))
             {
@@ -590,10 +601,6 @@ namespace WelmeLia
             if (!string.IsNullOrEmpty(_cofinsst))
             {
                 xml.Append(_cofinsst);
-            }
-            if (!string.IsNullOrEmpty(_issqn))
-            {
-                xml.Append(_issqn);
             }
             if (!string.IsNullOrEmpty(_icmsUFDest))
             {
@@ -659,7 +666,7 @@ namespace WelmeLia
 
             if (!string.IsNullOrEmpty(_infAdProd_Opc))
             {
-                xml.AppendFormat("<infAdprod>{0}</infAdprod>", _infAdProd_Opc);
+                xml.AppendFormat("<infAdProd>{0}</infAdProd>", _infAdProd_Opc);
             }
 
             xml.Append("</det>");

@@ -161,10 +161,10 @@ namespace WelmeLia
         public string IPI400(string CNPJProd, string cSelo, double qSelo, string cEnq, string CST, double vBC, double pIPI, double vIPI, double qUnid, double vUnid)
         {
             // Comma-prefixed lists are searched with "," + CST. The comma ties a match to the
-            // start of an entry, so "50" finds ",50". CST1 lists the taxed codes and CST2 the
-            // non-taxed codes.
+            // start of an entry, so "50" finds ",50"; an empty CST matches neither list. CST1
+            // lists the taxed codes and CST2 the non-taxed codes.
             string CST1 = ",00,49,50,99";
-            string CST2 = ",01,02,03,04,51,52,53,54,55";
+            string CST2 = ",01,02,03,04,05,51,52,53,54,55";
             StringBuilder xIPI = new StringBuilder();
 
             // A null CST becomes empty and is trimmed, so " 50 " matches as "50".
@@ -205,7 +205,7 @@ namespace WelmeLia
             // Taxed codes use the ad valorem form when both base and rate are positive. Otherwise
             // they use the per-unit form, with quantity and unit value written even if zero. vIPI
             // is always written in this group.
-            if (CST1.Contains("," + CST))
+            if (CST.Length > 0 && CST1.Contains("," + CST))
             {
                 xIPI.Append("<IPITrib>");
                 xIPI.AppendFormat("<CST>{0}</CST>", CST);
@@ -223,7 +223,7 @@ namespace WelmeLia
                 xIPI.Append("</IPITrib>");
 
             }
-            else if (CST2.Contains("," + CST))
+            else if (CST.Length > 0 && CST2.Contains("," + CST))
             {
                 xIPI.Append("<IPINT>");
                 xIPI.AppendFormat("<CST>{0}</CST>", CST);
@@ -549,7 +549,7 @@ namespace WelmeLia
 
         /// <summary>
         /// Product line in the older layout. Declaration and export fragments go after indTot and
-        /// before the order fields. DetEspecifico_Opc is accepted but never written.
+        /// before the order fields; the specific-product fragment follows nFCI.
         /// </summary>
         public string produtoNT2015003(
             string cProd,
@@ -668,6 +668,10 @@ namespace WelmeLia
             {
                 xProd2.AppendFormat("<nFCI>{0}</nFCI>", nFCI_Opc); //xxNCode-36
             }
+            if (!string.IsNullOrEmpty(DetEspecifico_Opc))
+            {
+                xProd2.Append(DetEspecifico_Opc);
+            }
 
             xProd2.Append("</prod>");
 
@@ -675,9 +679,9 @@ namespace WelmeLia
         }
 
         /// <summary>
-        /// Product line for layout 4.00. Unlike the older builder, the order fields come before the
-        /// import declaration and the specific-product fragment. detExport_Opc and rastro_Opc are
-        /// accepted but never written.
+        /// Product line for layout 4.00. As in the older builder, the import declaration and the
+        /// export detail come before the order fields; traceability and the specific-product
+        /// fragment follow nFCI.
         /// </summary>
         public string produto400(
             string cProd,
@@ -793,6 +797,16 @@ namespace WelmeLia
 
             xProd2.AppendFormat("<indTot>{0}</indTot>", indTot); //22NCode-1
 
+            // The import declaration and the export detail are written as pre-built XML, right
+            // after indTot.
+            if (!string.IsNullOrEmpty(DI))
+            {
+                xProd2.Append(DI);
+            }
+            if (!string.IsNullOrEmpty(detExport_Opc))
+            {
+                xProd2.Append(detExport_Opc);
+            }
 
             if (!string.IsNullOrEmpty(xPed))
             {
@@ -807,12 +821,11 @@ namespace WelmeLia
                 xProd2.AppendFormat("<nFCI>{0}</nFCI>", nFCI_Opc); //xxNCode-36
             }
 
-
-            // The import declaration and the specific-product detail are written as pre-built XML,
-            // after nFCI.
-            if (!string.IsNullOrEmpty(DI))
+            // The traceability groups and the specific-product detail are written as pre-built
+            // XML, after nFCI.
+            if (!string.IsNullOrEmpty(rastro_Opc))
             {
-                xProd2.Append(DI);
+                xProd2.Append(rastro_Opc);
             }
 
             if (!string.IsNullOrEmpty(DetEspecifico))
