@@ -9,4 +9,4 @@ mono stubs/Sefaz/bin/Debug/net48/Sefaz.exe 18765 > /tmp/welmelia-sefaz.log &
 sefaz=$!
 trap 'kill $sefaz' EXIT
 until grep -q listening /tmp/welmelia-sefaz.log; do sleep 0.2; done
-xvfb-run -a mono example/Exemplo/bin/Debug/net48/Exemplo.exe
+mono example/Exemplo/bin/Debug/net48/Exemplo.exe

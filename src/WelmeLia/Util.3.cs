@@ -601,9 +601,8 @@ namespace WelmeLia
                 cStat = 6148;
                 msgResultado = string.Format("Erro: O parâmetro correcao pode ter no máximo 1000 caracteres: [{0}]", txtCorrecao);
             }
-            // Only the lower bound is enforced here: any nroCorrecao of 1 or more passes, even
-            // though the message names a 1-20 range.
-            if (cStat == 0 && nroCorrecao <= 0)
+            // nroCorrecao must lie in the 1-20 range that the message names.
+            if (cStat == 0 && (nroCorrecao <= 0 || nroCorrecao > 20))
             {
                 cStat = 6150;
                 msgResultado = string.Format("Erro: O parâmetro nroCCe informado: [{0}] fora da faixa permitida 1-20", nroCorrecao);
@@ -653,9 +652,8 @@ namespace WelmeLia
             }
             if (cStat == 0)
             {
-                // A null protocol number fails here as well, and any length of 15 or more passes,
-                // so a value such as 16 characters is accepted.
-                if (nProtocolo == null || nProtocolo.Length < 15)
+                // A null protocol number fails here as well; only exactly 15 characters pass.
+                if (nProtocolo == null || nProtocolo.Length != 15)
                 {
                     cStat = 6108;
                     msgResultado = string.Format("Erro: O conteúdo do parâmetro número do protocolo: [{0}] deve ter 15 posições", nProtocolo);

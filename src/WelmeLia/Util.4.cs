@@ -124,8 +124,9 @@ namespace WelmeLia
         #region AssinarNFC-e
         /// <summary>
         /// Signs an NFC-e, then appends the infNFeSupl block with the QR code and query URL. It
-        /// returns the signed XML, or an empty string when no certificate is found or signing
-        /// fails. The lote output is always empty, and urlNFCe receives the generated QR code URL.
+        /// returns the signed XML, or an empty string when a parameter check, the certificate
+        /// lookup, the signing or the QR code fails. The lote output is always empty, and urlNFCe
+        /// receives the generated QR code URL.
         /// </summary>
         public string AssinarNFCE400(
             string NFCe,
@@ -158,6 +159,9 @@ namespace WelmeLia
             int retCode = 0;
             urlNFCe = "";
             lote = "";
+            // Any positive code from the parameter checks stops the call before the certificate
+            // store is touched.
+            if (cResultado > 0) return string.Empty;
 
             try
             {
@@ -196,7 +200,8 @@ namespace WelmeLia
 
                     // The QR code data is built from the XML after it is signed, so the URL is
                     // derived from the signed content. Only the 8400 result leads to the
-                    // infNFeSupl block being inserted.
+                    // infNFeSupl block being inserted; any other code is returned with its
+                    // message and an empty XML.
                     retCode = geraUrlNFCe(idToken, CSC, versaoQRCode, retorno, ref urlNFCe, out msgResultado);
 
                     if (retCode == 8400)
@@ -212,6 +217,11 @@ namespace WelmeLia
                         retorno = retorno.Insert(posicao, infNFeSupl);
 
                         msgResultado = string.Format("{0} - {1}", cResultado, assinar.mensagemResultado);
+                    }
+                    else
+                    {
+                        cResultado = retCode;
+                        retorno = string.Empty;
                     }
                 }
                 else
@@ -977,7 +987,7 @@ namespace WelmeLia
             if (cStat == 0 && !(new[] { 0, 1, 2, 3 }.Contains(tpEvento)))
             {
                 cStat = 6154;
-                msgResultado = string.Format("Erro: O parâmetro tipoEvento [conteúdo do parâmetro] deve ser informado com: 0-Confirmação da Operação, 1-Ciência da Operação, 2-Desconhecimento da Operação, 3-Operação não Realizada", tpEvento);
+                msgResultado = string.Format("Erro: O parâmetro tipoEvento [{0}] deve ser informado com: 0-Confirmação da Operação, 1-Ciência da Operação, 2-Desconhecimento da Operação, 3-Operação não Realizada", tpEvento);
             }
 
             if (cStat == 0 && String.IsNullOrEmpty(CNPJAutor))

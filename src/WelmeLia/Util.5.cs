@@ -76,9 +76,9 @@ namespace WelmeLia
             {
                 //##Recupera o certificado Digital
                 Boolean SelecaoManual = false;
-                // A certificate already loaded on this instance is reused. Because of that, a
-                // later call with a different nomeCertificado still signs with the first one.
-                if (this.fCertificado == null)
+                // A named certificate is looked up on every call; only without a name is a
+                // certificate already loaded on this instance reused.
+                if (this.fCertificado == null || !string.IsNullOrEmpty(this.fNomeCertificado))
                 {
                     try
                     {
@@ -650,9 +650,9 @@ namespace WelmeLia
             {
                 try
                 {
-                    // The file is read as UTF-8 despite the ANSI in the method name. Bytes that
-                    // are not valid UTF-8 are replaced, not rejected.
-                    sXML = System.IO.File.ReadAllText(nomeArquivo, System.Text.Encoding.UTF8);
+                    // The file is read as ANSI (Windows-1252); a file with a byte order mark is
+                    // read in the encoding that the mark names.
+                    sXML = System.IO.File.ReadAllText(nomeArquivo, System.Text.Encoding.GetEncoding(1252));
                     // 7330 is success. 7331 covers both a missing file and a read error, and in
                     // both cases an empty string is returned.
                     cResultado = 7330;
@@ -944,7 +944,9 @@ namespace WelmeLia
                     }
                 default:
                     {
-                        break;
+                        sResultado = 8406;
+                        msgResultado = string.Format("{0} - Erro: Nenhuma URL de consulta da NFC-e conhecida para a UF [{1}] da chave", sResultado, Uf);
+                        return sResultado;
                     }
             }
             url = url + strBuilder.ToString();
@@ -982,9 +984,8 @@ namespace WelmeLia
                 sResultado = 7909;
                 msgResultado = string.Format("{0} - Erro: Falha no processo de tratamento do XML, examine a mensagem de erro do Windows: [{1}]"
                     , sResultado, e.Message);
+                return sResultado;
             }
-            // ImprimirDANFE is called even when loading the XML failed; the return code then still
-            // reports 7909.
             ImprimirDANFE(gravaPDF);
             return sResultado;
         }
@@ -1046,9 +1047,9 @@ namespace WelmeLia
             msgResultado = "";
             //##Configurar o servidor SMTP
             int sPorta = 25;
-            // If the port does not parse, TryParse sets sPorta to 0, not to the default of 25 set
-            // just above.
-            int.TryParse(smtpPorta, out sPorta);
+            // A port that does not parse keeps the default of 25.
+            if (!int.TryParse(smtpPorta, out sPorta))
+                sPorta = 25;
             SmtpClient objSMTP = new SmtpClient(smtpCliente, sPorta);
             // An empty flag means SSL is on; only "1" enables it, and any other value turns it
             // off.
@@ -1068,37 +1069,42 @@ namespace WelmeLia
             }
             //##Configurar o email a ser enviado
             MailMessage objEmail = new MailMessage();
-            objEmail.From = new MailAddress(eMailRemetente, nomeRemetente);
-            if (eMailDestinatario == null)
-                eMailDestinatario = string.Empty;
-            // Recipients can be separated by ';' or ','. Empty entries are dropped. A malformed
-            // address throws here, outside the try block.
-            string[] destinatarios = eMailDestinatario.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string somenteEmail in destinatarios)
-            {
-                objEmail.To.Add(somenteEmail);
-            }
-            // An empty flag means an HTML body; any value other than "1" sends plain text.
-            if (string.IsNullOrEmpty(HTML))
-                HTML = "1";
-            objEmail.IsBodyHtml = HTML == "1";
-            objEmail.Body = mensagem;
-            objEmail.Subject = assunto;
-            if (string.IsNullOrEmpty(arquivos))
-                arquivos = "";
-            // Attachments use the same separators. A missing file throws here, before the send is
-            // attempted.
-            string[] anexos = arquivos.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string anexo in anexos)
-            {
-                objEmail.Attachments.Add(new System.Net.Mail.Attachment(anexo));
-            }
-            //##Enviar email via internet
             try
             {
+                objEmail.From = new MailAddress(eMailRemetente, nomeRemetente);
+                if (eMailDestinatario == null)
+                    eMailDestinatario = string.Empty;
+                // Recipients can be separated by ';' or ','. Empty entries are dropped. A malformed
+                // address is reported as 7115 like a failed send.
+                string[] destinatarios = eMailDestinatario.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (string somenteEmail in destinatarios)
+                {
+                    objEmail.To.Add(somenteEmail);
+                }
+                if (eMailBcc == null)
+                    eMailBcc = string.Empty;
+                foreach (string somenteEmail in eMailBcc.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    objEmail.Bcc.Add(somenteEmail);
+                }
+                // An empty flag means an HTML body; any value other than "1" sends plain text.
+                if (string.IsNullOrEmpty(HTML))
+                    HTML = "1";
+                objEmail.IsBodyHtml = HTML == "1";
+                objEmail.Body = mensagem;
+                objEmail.Subject = assunto;
+                if (string.IsNullOrEmpty(arquivos))
+                    arquivos = "";
+                // Attachments use the same separators. A missing file is reported as 7115 too,
+                // before the send is attempted.
+                string[] anexos = arquivos.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (string anexo in anexos)
+                {
+                    objEmail.Attachments.Add(new System.Net.Mail.Attachment(anexo));
+                }
+                //##Enviar email via internet
                 objSMTP.Send(objEmail);
-                // 7100 is success. Any failure while sending is reported as 7115 with the
-                // exception message.
+                // 7100 is success. Any failure is reported as 7115 with the exception message.
                 sResultado = 7100;
                 msgResultado = "Email enviado";
             }
@@ -1109,6 +1115,10 @@ namespace WelmeLia
             }
             finally
             {
+                // Disposing the attachments closes their files.
+                objEmail.Attachments.Dispose();
+                objEmail.Dispose();
+                objSMTP.Dispose();
                 objSMTP = null;
             }
             return sResultado;

@@ -201,8 +201,12 @@ namespace WelmeLia
 
             Garlavel.Encoding.QrEncoder encoder = new Garlavel.Encoding.QrEncoder(Garlavel.Encoding.ErrorCorrectionLevel.L);
             Garlavel.Encoding.QrCode codigo = new Garlavel.Encoding.QrCode();
-            // The TryEncode result is not checked; whatever codigo holds is drawn.
-            encoder.TryEncode(url, out codigo);
+            if (!encoder.TryEncode(url, out codigo))
+            {
+                result = 8421;
+                msgResultado = string.Format("{0} - Erro: Falha na geração do QR Code para a URL: [{1}]", result, url);
+                return result;
+            }
 
             if (escala <= 0)
                 escala = 1;
@@ -214,9 +218,8 @@ namespace WelmeLia
             // below is treated as 1.
             using (var bitmap = new System.Drawing.Bitmap(65 * escala, 65 * escala))
             {
-                var graphics = System.Drawing.Graphics.FromImage(bitmap);
-
-                renderer.Draw(graphics, codigo.Matrix);
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                    renderer.Draw(graphics, codigo.Matrix);
                 bitmap.Save(nomeArquivo, System.Drawing.Imaging.ImageFormat.Jpeg);
             }
 

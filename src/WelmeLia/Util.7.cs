@@ -304,8 +304,6 @@ namespace WelmeLia
 
                         string st = this.GetXML(oNode);
 
-                        Clipboard.Clear();
-
                         return st;
                     }
                     else
@@ -321,13 +319,13 @@ namespace WelmeLia
                 {
                     string errorMessage = oErro.Message;
                     if (oErro.InnerException != null){errorMessage = oErro.InnerException.Message;}
-                    throw (new Exception("Erro ao executar Serviço : typeof(" + DADOS.GetType().ToString() + ")" + errorMessage));
+                    throw (new Exception("Erro ao executar Serviço : typeof(" + DADOS.GetType().ToString() + ")" + errorMessage, oErro));
                 }
             }
             private void InicializaServico(SoapHttpClientProtocol oServico)
             {
 
-                if (this.fCertificado == null) { fCertificado = Certificado.BuscaNome(fNomeCertificado); }
+                if (this.fCertificado == null || !string.IsNullOrEmpty(fNomeCertificado)) { fCertificado = Certificado.BuscaNome(fNomeCertificado); }
 
                 oServico.ClientCertificates.Clear();
                 if (fCertificado == null) { throw (new Exception("[Certificado.BuscaNome] Certificado não encontrado!")); }
@@ -342,7 +340,7 @@ namespace WelmeLia
             private TCOrgaoIBGE GetOrgaoIBGE(string codigo)
             {
                 TCOrgaoIBGE fOrgao = TCOrgaoIBGE.Item91;
-                fOrgao = Enum.GetNames(typeof(TCOrgaoIBGE)).Where(item => item.ToUpper().EndsWith(codigo)).Select(item => (TCOrgaoIBGE)Enum.Parse(typeof(TCOrgaoIBGE), item)).FirstOrDefault();
+                fOrgao = Enum.GetNames(typeof(TCOrgaoIBGE)).Where(item => item.ToUpper().EndsWith(codigo)).Select(item => (TCOrgaoIBGE)Enum.Parse(typeof(TCOrgaoIBGE), item)).DefaultIfEmpty(fOrgao).First();
                 return fOrgao;
             }
             private TCodUfIBGE GetCodUfIBGE(string codigo)

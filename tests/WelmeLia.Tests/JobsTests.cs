@@ -57,8 +57,12 @@ namespace WelmeLia.Tests
             string nfe = Amostra.NFe(Amostra.ProximoNumero(), out chave);
             new Util().EnviaNFSincrono("RS", nfe, "CERTIFICADO INEXISTENTE", "4.00", out dados, out retWS, out cStat, out res, out prot, out dh, out assinada, "", "", "", "");
             Assert.Equal(5405, cStat);
-            new Util().EnviaNFSincrono("RS", nfe.Replace("<tpAmb>2</tpAmb>", "<tpAmb>3</tpAmb>"), Amostra.Certificado, "4.00", out dados, out retWS, out cStat, out res, out prot, out dh, out assinada, "", "", "", "");
+            Util mesma = new Util();
+            mesma.EnviaNFSincrono("RS", nfe.Replace("<tpAmb>2</tpAmb>", "<tpAmb>3</tpAmb>"), Amostra.Certificado, "4.00", out dados, out retWS, out cStat, out res, out prot, out dh, out assinada, "", "", "", "");
             Assert.Equal(225, cStat);
+            // The same instance looks up the certificate that each call names.
+            mesma.EnviaNFSincrono("RS", nfe, "CERTIFICADO INEXISTENTE", "4.00", out dados, out retWS, out cStat, out res, out prot, out dh, out assinada, "", "", "", "");
+            Assert.Equal(5405, cStat);
             new Util().EnviaNFSincrono("", nfe, Amostra.Certificado, "4.00", out dados, out retWS, out cStat, out res, out prot, out dh, out assinada, "", "", "", "");
             Assert.Equal(6141, cStat);
         }
@@ -72,6 +76,12 @@ namespace WelmeLia.Tests
             Assert.Equal(5300, resultado);
             Assert.StartsWith("https://www.sefaz.rs.gov.br/NFCE/NFCE-COM.aspx?chNFe=" + chave + "&nVersao=100&tpAmb=2&dhEmi=", url);
             Assert.Contains("</infNFe><infNFeSupl><qrCode><![CDATA[" + url + "]]></qrCode><urlChave>http://www.sefaz.rs.gov.br/nfce/consulta</urlChave></infNFeSupl><Signature", nfce);
+
+            Assert.Equal("", u.AssinarNFCE400("", Amostra.Certificado, "000001", "CSC123", "100", "", "", "1", out resultado, out msg, out lote, out url));
+            Assert.Equal(5305, resultado);
+            // Without a CSC there is no QR code: its code, and no NFC-e.
+            Assert.Equal("", u.AssinarNFCE400(Amostra.NFe(Amostra.ProximoNumero(), out chave, "65"), Amostra.Certificado, "000001", "", "100", "", "", "1", out resultado, out msg, out lote, out url));
+            Assert.Equal(8402, resultado);
         }
 
         [Fact]
@@ -90,6 +100,8 @@ namespace WelmeLia.Tests
             Assert.Equal(8405, u.geraUrlNFCe("1", "2", "3", "<NFe>", ref url, out msg));
             Assert.Equal(8409, u.geraUrlNFCe("1", "2", "3", "<NFe><infNFe/></NFe>", ref url, out msg));
             Assert.Equal(8408, u.geraUrlNFCe("1", "2", "3", "<NFe><infNFe Id=\"NFe43\"/></NFe>", ref url, out msg));
+            Assert.Equal(8406, u.geraUrlNFCe("000001", "CSC", "100", nfce.Replace("NFe43", "NFe35"), ref url, out msg));
+            Assert.Equal("", url);
         }
 
         [Fact]
@@ -161,7 +173,9 @@ namespace WelmeLia.Tests
             string pdf = Encoding.ASCII.GetString(File.ReadAllBytes(arquivo));
             Assert.StartsWith("%PDF-", pdf);
             Assert.Contains("/MediaBox [0 0 595", pdf);
+            File.Delete(arquivo);
             Assert.Equal(7909, u.geraPdfDANFE("<NFe>", "", "", "", "", "", "", arquivo, out msg));
+            Assert.False(File.Exists(arquivo));
         }
 
         [Fact]
@@ -175,15 +189,20 @@ namespace WelmeLia.Tests
             string recebido = null;
             Thread smtp = new Thread(() => recebido = AtendeSmtp(servidor)) { IsBackground = true };
             smtp.Start();
-            int r = u.EnvEmail("loja@example.com", "Loja", "cliente@example.com;outro@example.com", "", "NF-e 1", "Segue a nota", anexo,
+            int r = u.EnvEmail("loja@example.com", "Loja", "cliente@example.com;outro@example.com", "oculto@example.com", "NF-e 1", "Segue a nota", anexo,
                 "127.0.0.1", porta.ToString(), "0", "loja", "senha", "0", "0", out msg);
             smtp.Join(10000);
             servidor.Stop();
             Assert.True(r == 7100, msg);
             Assert.Contains("RCPT TO:<outro@example.com>", recebido);
+            Assert.Contains("RCPT TO:<oculto@example.com>", recebido);
+            // The attachment was closed after the send.
+            new FileStream(anexo, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             Assert.Contains("Subject: NF-e 1", recebido);
             Assert.Contains("nota.xml", recebido);
             Assert.Equal(7115, u.EnvEmail("loja@example.com", "Loja", "cliente@example.com", "", "NF-e", "x", "", "127.0.0.1", porta.ToString(), "0", "loja", "senha", "0", "0", out msg));
+            Assert.Equal(7115, u.EnvEmail("loja@example.com", "Loja", "sem arroba", "", "NF-e", "x", "", "127.0.0.1", porta.ToString(), "0", "loja", "senha", "0", "0", out msg));
+            Assert.Equal(7115, u.EnvEmail("loja@example.com", "Loja", "cliente@example.com", "", "NF-e", "x", anexo + ".nao", "127.0.0.1", porta.ToString(), "0", "loja", "senha", "0", "0", out msg));
         }
 
         /// <summary>
@@ -247,6 +266,8 @@ namespace WelmeLia.Tests
             File.WriteAllText(arquivo, "<a>ção</a>", Encoding.UTF8);
             Assert.Equal("<a>ção</a>", u.LeArquivoANSI(arquivo, out resultado, out msg).TrimStart('\uFEFF'));
             Assert.Equal(7330, resultado);
+            File.WriteAllBytes(arquivo, Encoding.GetEncoding(1252).GetBytes("<a>ção</a>"));
+            Assert.Equal("<a>ção</a>", u.LeArquivoANSI(arquivo, out resultado, out msg));
             Assert.Equal("", u.LeArquivoANSI(arquivo + ".nao", out resultado, out msg));
             Assert.Equal(7331, resultado);
         }

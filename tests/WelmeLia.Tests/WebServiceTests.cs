@@ -99,6 +99,10 @@ namespace WelmeLia.Tests
             Assert.Equal(100, Consulta(chave));
             Assert.Contains(nProt, retWS);
             Assert.Equal(217, Consulta(Amostra.Chave(Amostra.ProximoNumero())));
+            // One instance looks up the certificate that each call names.
+            Util mesma = new Util();
+            Assert.Equal(100, mesma.ConsultaNF2G("RS", 2, Amostra.Certificado, "4.00", out dados, out retWS, out resultado, chave, "", "", ""));
+            Assert.Equal(999, mesma.ConsultaNF2G("RS", 2, "CERTIFICADO INEXISTENTE", "4.00", out dados, out retWS, out resultado, chave, "", "", ""));
         }
 
         [Fact]
