@@ -319,7 +319,7 @@ namespace WelmeLia
                 {
                     string errorMessage = oErro.Message;
                     if (oErro.InnerException != null){errorMessage = oErro.InnerException.Message;}
-                    throw (new Exception("Erro ao executar Serviço : typeof(" + DADOS.GetType().ToString() + ")" + errorMessage, oErro));
+                    throw (new Exception("Erro ao executar Serviço : typeof(" + DADOS.GetType().ToString() + ")" + errorMessage));
                 }
             }
             private void InicializaServico(SoapHttpClientProtocol oServico)
