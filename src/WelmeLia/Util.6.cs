@@ -199,8 +199,8 @@ namespace WelmeLia
             int result = 8420;
             msgResultado = "QR Code gerado com sucesso!";
 
-            Garlavel.Encoding.QrEncoder encoder = new Garlavel.Encoding.QrEncoder(Garlavel.Encoding.ErrorCorrectionLevel.L);
-            Garlavel.Encoding.QrCode codigo = new Garlavel.Encoding.QrCode();
+            Gma.QrCodeNet.Encoding.QrEncoder encoder = new Gma.QrCodeNet.Encoding.QrEncoder(Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.L);
+            Gma.QrCodeNet.Encoding.QrCode codigo = new Gma.QrCodeNet.Encoding.QrCode();
             if (!encoder.TryEncode(url, out codigo))
             {
                 result = 8421;
@@ -210,8 +210,8 @@ namespace WelmeLia
 
             if (escala <= 0)
                 escala = 1;
-            var renderer = new Garlavel.Drawing.GraphicsRenderer(
-                new Garlavel.Drawing.FixedCodeSize(65 * escala),
+            var renderer = new Gma.QrCodeNet.Drawing.GraphicsRenderer(
+                new Gma.QrCodeNet.Drawing.FixedCodeSize(65 * escala),
                 System.Drawing.Brushes.Black, System.Drawing.Brushes.White);
 
             // The bitmap side is 65 pixels times the scale, e.g. scale 3 gives 195×195; scale 0 or

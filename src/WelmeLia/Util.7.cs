@@ -13,8 +13,6 @@ using System.Windows.Forms;
 using System.Web.Services.Protocols;
 using System.Web.Services;
 
-using Garlavel.Drawing;
-
 namespace WelmeLia
 {
     public partial class Util : IUtil

@@ -1,4 +1,4 @@
-namespace Garlavel.Encoding {
+namespace Gma.QrCodeNet.Encoding {
     /// <summary>
     /// L is 0, so an unset ErrorCorrectionLevel field means L.
     /// </summary>

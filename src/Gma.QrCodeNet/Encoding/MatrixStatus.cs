@@ -1,4 +1,4 @@
-namespace Garlavel.Encoding {
+namespace Gma.QrCodeNet.Encoding {
     /// <summary>
     /// None is 0, so a freshly allocated MatrixStatus array reads None.
     /// </summary>

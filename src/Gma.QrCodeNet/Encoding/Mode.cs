@@ -1,4 +1,4 @@
-namespace Garlavel.Encoding {
+namespace Gma.QrCodeNet.Encoding {
     /// <summary>
     /// Powers of two equal to the four-bit QR mode indicators, e.g. Numeric 0001.
     /// </summary>

@@ -1,4 +1,4 @@
-namespace Garlavel.Encoding {
+namespace Gma.QrCodeNet.Encoding {
     /// <summary>
     /// Values 0 to 7 cover all eight masks; TypeN equals N.
     /// </summary>

@@ -1,4 +1,4 @@
-namespace Garlavel.Encoding {
+namespace Gma.QrCodeNet.Encoding {
     /// <summary>
     /// Numbering starts at 1, so the default value 0 names no rule.
     /// </summary>

@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
 
-namespace Garlavel.Drawing {
+namespace Gma.QrCodeNet.Drawing {
     /// <summary>
     /// Implementers derive a drawing size from the matrix width alone.
     /// </summary>

@@ -1,10 +1,10 @@
-// Stand-in for the encoder of the QR-code library that src/Garlavel comes from: no package
+// Stand-in for the encoder of the QR-code library that src/Gma.QrCodeNet comes from: no package
 // registry serves that library, so QrEncoder hands the encoding to the QRCoder package and
 // QrCode holds the module matrix it gives. Only what Util.geraQRCode calls is here.
 using System;
 using QRCoder;
 
-namespace Garlavel.Encoding
+namespace Gma.QrCodeNet.Encoding
 {
     internal class QrEncoder
     {

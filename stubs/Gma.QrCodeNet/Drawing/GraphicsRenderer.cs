@@ -1,9 +1,9 @@
-// Stand-in for the drawing part of the QR-code library that src/Garlavel comes from: no package
+// Stand-in for the drawing part of the QR-code library that src/Gma.QrCodeNet comes from: no package
 // registry serves that library. GraphicsRenderer paints a module matrix with System.Drawing at
 // the size that an ISizeCalculation gives. Only what Util.geraQRCode calls is here.
 using System.Drawing;
 
-namespace Garlavel.Drawing
+namespace Gma.QrCodeNet.Drawing
 {
     internal class GraphicsRenderer
     {
