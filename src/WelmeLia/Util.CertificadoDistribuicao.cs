@@ -312,7 +312,6 @@ namespace WelmeLia
                 ValidaXML vxml = new ValidaXML();
                 if (!vxml.Validar(msgDados, arq))
                 {
-                    string s = string.Join(Environment.NewLine, vxml.Erros);
                     cStat = 5505;
                     msgResultado = "5505 - Erro: XML não atende a especificação do Schema XML";
                     // On a schema failure the message is returned in place of the document text,
@@ -484,7 +483,6 @@ namespace WelmeLia
                 ValidaXML vxml = new ValidaXML();
                 if (!vxml.Validar(msgDados, arq))
                 {
-                    string s = string.Join(Environment.NewLine, vxml.Erros);
                     cStat = 5505;
                     msgResultado = "5505 - Erro: XML não atende a especificação do Schema XML";
                     return msgResultado;
@@ -818,15 +816,12 @@ namespace WelmeLia
             XmlSerializer ser = new XmlSerializer(oT);
 
             MemoryStream memStream = new MemoryStream(StringToUTF8ByteArray(XML));
-
-            XmlTextWriter xmlTextWriter = new XmlTextWriter(memStream, Encoding.UTF8);
             return ser.Deserialize(memStream);
         }
         private static Byte[] StringToUTF8ByteArray(String pXmlString)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            Byte[] byteArray = encoding.GetBytes(pXmlString);
-            return byteArray;
+            return encoding.GetBytes(pXmlString);
         }
         private object XmlClassFactory(string stType, int size = -1)
         {

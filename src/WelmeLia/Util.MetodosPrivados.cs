@@ -32,7 +32,6 @@ namespace WelmeLia
                 XmlTextWriter xmlTextWriter = new XmlTextWriter(stream, new UTF8Encoding(false));
 
                 serializer.Serialize(xmlTextWriter, oXML, ns);
-                stream = (MemoryStream)xmlTextWriter.BaseStream;
 
                 byte[] byteArray = stream.ToArray();
                 UTF8Encoding objEncoding = new UTF8Encoding();
@@ -40,10 +39,8 @@ namespace WelmeLia
             }
             private string GetIdLote(Char tipo, int numero, int serie, int sequencial = 1)
             {
-                string stTipo = "";
-                stTipo = Convert.ToInt32(tipo).ToString("00");
-                string id = string.Format("{0}{1}{2}{3}", stTipo, serie, numero, sequencial);
-                return id;
+                string stTipo = Convert.ToInt32(tipo).ToString("00");
+                return string.Format("{0}{1}{2}{3}", stTipo, serie, numero, sequencial);
             }
             private string GetUri(SUris tipo)
             {
@@ -96,7 +93,6 @@ namespace WelmeLia
                     {
                         if (fAmbiente == TAmb.Producao) { stClasse = "WelmeLia.PNF.AN.RecepcaoEvento."; } else { stClasse = "WelmeLia.HNF.AN.RecepcaoEvento."; }
                     }
-                    stCabecalho = stClasse + "nfeCabecMsg";
                     stCabecalho = "WelmeLia.nfeCabecMsg";
                     stClasse += strNameSpace;
                     oNameSpace = this.GetType().Assembly.GetType(stClasse, false, true);
@@ -108,7 +104,7 @@ namespace WelmeLia
                     Type typeCabecalho = this.GetType().Assembly.GetType(stCabecalho);
                     SoapHeader oCabecalho = (SoapHeader)Activator.CreateInstance(typeCabecalho);
                     oCabecalho.GetType().GetProperty("cUF").SetValue(oCabecalho, ((XmlEnumAttribute)fUF.GetType().GetField(fUF.ToString()).GetCustomAttributes(typeof(XmlEnumAttribute), false)[0]).Name, null);
-                    oCabecalho.GetType().GetProperty("versaoDados").SetValue(oCabecalho, (string)versaoDados, null);
+                    oCabecalho.GetType().GetProperty("versaoDados").SetValue(oCabecalho, versaoDados, null);
                     if (oServico.GetType().GetProperty("nfeCabecMsgValue") != null)
                     {
                         oServico.GetType().GetProperty("nfeCabecMsgValue").SetValue(oServico, oCabecalho, null);
@@ -168,33 +164,23 @@ namespace WelmeLia
             }
             private TRetInutNFe InutilizarNFe(SoapHttpClientProtocol oServico, TInutNFe oInutNFe)
             {
-                TRetInutNFe RetInutNFe = null;
-                RetInutNFe = (TRetInutNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oInutNFe), "TRetInutNFe");
-                return RetInutNFe;
+                return (TRetInutNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oInutNFe), "TRetInutNFe");
             }
             private TRetConsReciNFe ConsultarProcessamentoEnvelope(SoapHttpClientProtocol oServico, TConsReciNFe oConsReciNFe)
             {
-                TRetConsReciNFe RetConsReciNFe = null;
-                RetConsReciNFe = (TRetConsReciNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oConsReciNFe), "TRetConsReciNFe");
-                return RetConsReciNFe;
+                return (TRetConsReciNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oConsReciNFe), "TRetConsReciNFe");
             }
             private TRetEnviNFe EnviarEnvelope(SoapHttpClientProtocol oServico, TEnviNFe oEnviNFe)
             {
-                TRetEnviNFe RetEnviNFe = null;
-                RetEnviNFe = (TRetEnviNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oEnviNFe), "TRetEnviNFe");
-                return RetEnviNFe;
+                return (TRetEnviNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oEnviNFe), "TRetEnviNFe");
             }
             private TRetConsCad ConsultarCadastro(SoapHttpClientProtocol oServico, TConsCad oConsCad)
             {
-                TRetConsCad RetConsCad = null;
-                RetConsCad = (TRetConsCad)this.CarregaXML_STR(this.ExecutaServico(oServico, oConsCad), "TRetConsCad");
-                return RetConsCad;
+                return (TRetConsCad)this.CarregaXML_STR(this.ExecutaServico(oServico, oConsCad), "TRetConsCad");
             }
             private TRetConsSitNFe ConsultarSituacaoNFe(SoapHttpClientProtocol oServico, TConsSitNFe oConsSitNFe)
             {
-                TRetConsSitNFe RetConsSitNFe = null;
-                RetConsSitNFe = (TRetConsSitNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oConsSitNFe), "TRetConsSitNFe");
-                return RetConsSitNFe;
+                return (TRetConsSitNFe)this.CarregaXML_STR(this.ExecutaServico(oServico, oConsSitNFe), "TRetConsSitNFe");
             }
             private string ExecutaServico(SoapHttpClientProtocol oServico, object DADOS)
             {
@@ -219,7 +205,7 @@ namespace WelmeLia
                                     string versaoDados = TCab.GetType().GetProperty("versaoDados").GetValue(TCab, null).ToString();
                                     if (strConteudoXML != versaoDados)
                                     {
-                                        TCab.GetType().GetProperty("versaoDados").SetValue(TCab, (string)strConteudoXML, null);
+                                        TCab.GetType().GetProperty("versaoDados").SetValue(TCab, strConteudoXML, null);
                                     }
                                 }
                             }
@@ -241,7 +227,7 @@ namespace WelmeLia
                                     string versaoDados = TCab.GetType().GetProperty("versaoDados").GetValue(TCab, null).ToString();
                                     if (strConteudoXML != versaoDados)
                                     {
-                                        TCab.GetType().GetProperty("versaoDados").SetValue(TCab, (string)strConteudoXML, null);
+                                        TCab.GetType().GetProperty("versaoDados").SetValue(TCab, strConteudoXML, null);
                                     }
                                 }
                             }
@@ -263,7 +249,7 @@ namespace WelmeLia
                                     string versaoDados = TCab.GetType().GetProperty("versaoDados").GetValue(TCab, null).ToString();
                                     if (strConteudoXML != versaoDados)
                                     {
-                                        DADOS.GetType().GetProperty("versao").SetValue(DADOS, (string)versaoDados, null);
+                                        DADOS.GetType().GetProperty("versao").SetValue(DADOS, versaoDados, null);
                                     }
                                 }
                             }
@@ -300,9 +286,7 @@ namespace WelmeLia
                     {
                         XmlNode oNode = (XmlNode)oServico.GetType().InvokeMember(strMetodo, BindingFlags.InvokeMethod, null, oServico, new object[] { docDadosUsuario });
 
-                        string st = this.GetXML(oNode);
-
-                        return st;
+                        return this.GetXML(oNode);
                     }
                     else
                     {
@@ -343,9 +327,7 @@ namespace WelmeLia
             }
             private TCodUfIBGE GetCodUfIBGE(string codigo)
             {
-                TCodUfIBGE fUf = TCodUfIBGE.RioGrandedoSul;
-                fUf = (TCodUfIBGE)Convert.ToInt32(codigo);
-                return fUf;
+                return (TCodUfIBGE)Convert.ToInt32(codigo);
             }
             private TCodUfIBGE GetCodUfIBGE_Sigla(string sigla)
             {

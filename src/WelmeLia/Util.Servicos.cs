@@ -191,13 +191,13 @@ namespace WelmeLia
             //##Executa webservice de Envio
             try
             {
-                msgDados = GetXML((WelmeLiaBasicType)TEnviNFe_NFe);
+                msgDados = GetXML(TEnviNFe_NFe);
                 using (SoapHttpClientProtocol nfeWS = ClientProxyFactory(TServico.Autorizacao, "4.00", false))
                 {
                     retorno_TRetEnviNFe = EnviarEnvelope(nfeWS, TEnviNFe_NFe);
                 }
                 cStat = Convert.ToInt32(retorno_TRetEnviNFe.cStat);
-                msgRetWS = GetXML((WelmeLiaBasicType)retorno_TRetEnviNFe);
+                msgRetWS = GetXML(retorno_TRetEnviNFe);
                 msgResultado = retorno_TRetEnviNFe.xMotivo;
                 // cStat 104 means the batch was processed. The invoice's own result is inside
                 // protNFe, and it replaces the batch status.
@@ -216,7 +216,7 @@ namespace WelmeLia
                         nfeProc.NFe = TNFe_NFe;
                         nfeProc.protNFe = protNFe;
 
-                        return GetXML((WelmeLiaBasicType)nfeProc);
+                        return GetXML(nfeProc);
                     }
                     else
                         msgResultado = protNFe.infProt.xMotivo;
@@ -304,7 +304,7 @@ namespace WelmeLia
                 cadCliente.infCons.CNPJ = argumento; ;
             }
             // Any value other than 1 is treated as 2 (homologação).
-            this.fAmbiente = (TAmb)((tipoAmbiente == 1) ? 1 : 2);
+            this.fAmbiente = (tipoAmbiente == 1) ? TAmb.Producao : TAmb.Homologacao;
             this.fUF = GetCodUfIBGE_Sigla(siglaUF);
             //##Consulta Cadastro de cliente na SEFAZ RS
             try
@@ -400,7 +400,7 @@ namespace WelmeLia
             if (sResultado != 0)
                 return sResultado;
             //##Prepara variaveis necessarias para consultar SEFAZ
-            this.fAmbiente = (TAmb)((tipoAmbiente == 1) ? 1 : 2);
+            this.fAmbiente = (tipoAmbiente == 1) ? TAmb.Producao : TAmb.Homologacao;
             // The state code is the first two digits of the key, and the model is digits 20 and
             // 21. Any model other than "55" is treated as 65 (NFC-e).
             this.fUF = GetCodUfIBGE(chaveNFe.Substring(0, 2));
@@ -557,7 +557,7 @@ namespace WelmeLia
             this.fUF = TInutNFe_NFe.infInut.cUF;
             try
             {
-                msgDados = GetXML((WelmeLiaBasicType)TInutNFe_NFe);
+                msgDados = GetXML(TInutNFe_NFe);
                 //##Assinatura da NFe de inutilização
                 Boolean SelecaoManual = false;
                 try
@@ -596,7 +596,7 @@ namespace WelmeLia
                     using (SoapHttpClientProtocol nfeWS = ClientProxyFactory(TServico.Inutilizacao, "4.00", false))
                     {
                         retorno_TRetInutNFe = InutilizarNFe(nfeWS, TInutNFe_NFe);
-                        msgRetWS = GetXML((WelmeLiaBasicType)retorno_TRetInutNFe);
+                        msgRetWS = GetXML(retorno_TRetInutNFe);
                     }
                     cStat = Convert.ToInt32(retorno_TRetInutNFe.infInut.cStat);
                     msgResultado = string.Format("{0} - {1}", cStat, retorno_TRetInutNFe.infInut.xMotivo);

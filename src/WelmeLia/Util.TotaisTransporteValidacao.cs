@@ -27,36 +27,35 @@ namespace WelmeLia
             StringBuilder xmlString = new StringBuilder();
 
             xmlString.Append("<ICMSTot>");
-            // Each amount is formatted with 2 decimals by Double_To_String; the outer
-            // Convert.ToString only passes that string through.
-            xmlString.AppendFormat("<vBC>{0}</vBC>", Convert.ToString(Double_To_String(vBC, 2)));
-            xmlString.AppendFormat("<vICMS>{0}</vICMS>", Convert.ToString(Double_To_String(vICMS, 2)));
-            xmlString.AppendFormat("<vICMSDeson>{0}</vICMSDeson>", Convert.ToString(Double_To_String(vICMSDeson, 2)));
+            // Each amount is formatted with 2 decimals by Double_To_String.
+            xmlString.AppendFormat("<vBC>{0}</vBC>", Double_To_String(vBC, 2));
+            xmlString.AppendFormat("<vICMS>{0}</vICMS>", Double_To_String(vICMS, 2));
+            xmlString.AppendFormat("<vICMSDeson>{0}</vICMSDeson>", Double_To_String(vICMSDeson, 2));
 
             //TAG Opcionais usadas para o NT2015.003 - Mostrar o ICMS UF Destino para NFe
             if (vFCPUFDest_Opc > 0)
-                xmlString.AppendFormat("<vFCPUFDest>{0}</vFCPUFDest>", Convert.ToString(Double_To_String(vFCPUFDest_Opc, 2)));
+                xmlString.AppendFormat("<vFCPUFDest>{0}</vFCPUFDest>", Double_To_String(vFCPUFDest_Opc, 2));
             // The three optional tags sit between vICMSDeson and vBCST, so the order of these
             // appends matters for the element order in the output.
             if (vICMSUFDest_Opc > 0)
-                xmlString.AppendFormat("<vICMSUFDest>{0}</vICMSUFDest>", Convert.ToString(Double_To_String(vICMSUFDest_Opc, 2)));
+                xmlString.AppendFormat("<vICMSUFDest>{0}</vICMSUFDest>", Double_To_String(vICMSUFDest_Opc, 2));
             if (vICMSUFRemet_Opc > 0)
-                xmlString.AppendFormat("<vICMSUFRemet>{0}</vICMSUFRemet>", Convert.ToString(Double_To_String(vICMSUFRemet_Opc, 2)));
+                xmlString.AppendFormat("<vICMSUFRemet>{0}</vICMSUFRemet>", Double_To_String(vICMSUFRemet_Opc, 2));
 
-            xmlString.AppendFormat("<vBCST>{0}</vBCST>", Convert.ToString(Double_To_String(vBCST, 2)));
-            xmlString.AppendFormat("<vST>{0}</vST>", Convert.ToString(Double_To_String(vST, 2)));
-            xmlString.AppendFormat("<vProd>{0}</vProd>", Convert.ToString(Double_To_String(vProd, 2)));
-            xmlString.AppendFormat("<vFrete>{0}</vFrete>", Convert.ToString(Double_To_String(vFrete, 2)));
-            xmlString.AppendFormat("<vSeg>{0}</vSeg>", Convert.ToString(Double_To_String(vSeg, 2)));
-            xmlString.AppendFormat("<vDesc>{0}</vDesc>", Convert.ToString(Double_To_String(vDesc, 2)));
-            xmlString.AppendFormat("<vII>{0}</vII>", Convert.ToString(Double_To_String(vII, 2)));
-            xmlString.AppendFormat("<vIPI>{0}</vIPI>", Convert.ToString(Double_To_String(vIPI, 2)));
-            xmlString.AppendFormat("<vPIS>{0}</vPIS>", Convert.ToString(Double_To_String(vPIS, 2)));
-            xmlString.AppendFormat("<vCOFINS>{0}</vCOFINS>", Convert.ToString(Double_To_String(vCOFINS, 2)));
-            xmlString.AppendFormat("<vOutro>{0}</vOutro>", Convert.ToString(Double_To_String(vOutro, 2)));
-            xmlString.AppendFormat("<vNF>{0}</vNF>", Convert.ToString(Double_To_String(vNF, 2)));
+            xmlString.AppendFormat("<vBCST>{0}</vBCST>", Double_To_String(vBCST, 2));
+            xmlString.AppendFormat("<vST>{0}</vST>", Double_To_String(vST, 2));
+            xmlString.AppendFormat("<vProd>{0}</vProd>", Double_To_String(vProd, 2));
+            xmlString.AppendFormat("<vFrete>{0}</vFrete>", Double_To_String(vFrete, 2));
+            xmlString.AppendFormat("<vSeg>{0}</vSeg>", Double_To_String(vSeg, 2));
+            xmlString.AppendFormat("<vDesc>{0}</vDesc>", Double_To_String(vDesc, 2));
+            xmlString.AppendFormat("<vII>{0}</vII>", Double_To_String(vII, 2));
+            xmlString.AppendFormat("<vIPI>{0}</vIPI>", Double_To_String(vIPI, 2));
+            xmlString.AppendFormat("<vPIS>{0}</vPIS>", Double_To_String(vPIS, 2));
+            xmlString.AppendFormat("<vCOFINS>{0}</vCOFINS>", Double_To_String(vCOFINS, 2));
+            xmlString.AppendFormat("<vOutro>{0}</vOutro>", Double_To_String(vOutro, 2));
+            xmlString.AppendFormat("<vNF>{0}</vNF>", Double_To_String(vNF, 2));
             if (vTotTrib > 0)
-                xmlString.AppendFormat("<vTotTrib>{0}</vTotTrib>", Convert.ToString(Double_To_String(vTotTrib, 2)));
+                xmlString.AppendFormat("<vTotTrib>{0}</vTotTrib>", Double_To_String(vTotTrib, 2));
             xmlString.Append("</ICMSTot>");
 
             return xmlString.ToString();
@@ -81,19 +80,19 @@ namespace WelmeLia
             StringBuilder xmlString = new StringBuilder();
 
             xmlString.Append("<ISSQNtot>");
-            if (vServ_Opc > 0) xmlString.AppendFormat("<vServ>{0}</vServ>", Convert.ToString(Double_To_String(vServ_Opc, 2)));
-            if (vBC_Opc > 0) xmlString.AppendFormat("<vBC>{0}</vBC>", Convert.ToString(Double_To_String(vBC_Opc, 2)));
-            if (vISS_Opc > 0) xmlString.AppendFormat("<vISS>{0}</vISS>", Convert.ToString(Double_To_String(vISS_Opc, 2)));
-            if (vPIS_Opc > 0) xmlString.AppendFormat("<vPIS>{0}</vPIS>", Convert.ToString(Double_To_String(vPIS_Opc, 2)));
-            if (vCOFINS_Opc > 0) xmlString.AppendFormat("<vCOFINS>{0}</vCOFINS>", Convert.ToString(Double_To_String(vCOFINS_Opc, 2)));
+            if (vServ_Opc > 0) xmlString.AppendFormat("<vServ>{0}</vServ>", Double_To_String(vServ_Opc, 2));
+            if (vBC_Opc > 0) xmlString.AppendFormat("<vBC>{0}</vBC>", Double_To_String(vBC_Opc, 2));
+            if (vISS_Opc > 0) xmlString.AppendFormat("<vISS>{0}</vISS>", Double_To_String(vISS_Opc, 2));
+            if (vPIS_Opc > 0) xmlString.AppendFormat("<vPIS>{0}</vPIS>", Double_To_String(vPIS_Opc, 2));
+            if (vCOFINS_Opc > 0) xmlString.AppendFormat("<vCOFINS>{0}</vCOFINS>", Double_To_String(vCOFINS_Opc, 2));
             // dCompet is the only value always written and is inserted as given, with no
             // formatting or escaping.
             xmlString.AppendFormat("<dCompet>{0}</dCompet>", dCompet);
-            if (vDeducao_Opc > 0) xmlString.AppendFormat("<vDeducao>{0}</vDeducao>", Convert.ToString(Double_To_String(vDeducao_Opc, 2)));
-            if (vOutro_Opc > 0) xmlString.AppendFormat("<vOutro>{0}</vOutro>", Convert.ToString(Double_To_String(vOutro_Opc, 2)));
-            if (vDescIncond_Opc > 0) xmlString.AppendFormat("<vDescIncond>{0}</vDescIncond>", Convert.ToString(Double_To_String(vDescIncond_Opc, 2)));
-            if (vDescCond_Opc > 0) xmlString.AppendFormat("<vDescCond>{0}</vDescCond>", Convert.ToString(Double_To_String(vDescCond_Opc, 2)));
-            if (vISSRet_Opc > 0) xmlString.AppendFormat("<vISSRet>{0}</vISSRet>", Convert.ToString(Double_To_String(vISSRet_Opc, 2)));
+            if (vDeducao_Opc > 0) xmlString.AppendFormat("<vDeducao>{0}</vDeducao>", Double_To_String(vDeducao_Opc, 2));
+            if (vOutro_Opc > 0) xmlString.AppendFormat("<vOutro>{0}</vOutro>", Double_To_String(vOutro_Opc, 2));
+            if (vDescIncond_Opc > 0) xmlString.AppendFormat("<vDescIncond>{0}</vDescIncond>", Double_To_String(vDescIncond_Opc, 2));
+            if (vDescCond_Opc > 0) xmlString.AppendFormat("<vDescCond>{0}</vDescCond>", Double_To_String(vDescCond_Opc, 2));
+            if (vISSRet_Opc > 0) xmlString.AppendFormat("<vISSRet>{0}</vISSRet>", Double_To_String(vISSRet_Opc, 2));
             // cRegTrib is appended only when it is non-empty, and its text is written without
             // escaping.
             if (!string.IsNullOrEmpty(cRegTrib_Opc)) xmlString.AppendFormat("<cRegTrib>{0}</cRegTrib>", cRegTrib_Opc);
@@ -159,10 +158,10 @@ namespace WelmeLia
             StringBuilder xmlString = new StringBuilder();
 
             xmlString.Append("<retTransp>");
-            xmlString.AppendFormat("<vServ>{0}</vServ>", Convert.ToString(Double_To_String(vServ,2)));
-            xmlString.AppendFormat("<vBCRet>{0}</vBCRet>", Convert.ToString(Double_To_String(vBCRet, 2)));
-            xmlString.AppendFormat("<pICMSRet>{0}</pICMSRet>", Convert.ToString(Double_To_String(pICMSRet, 2)));
-            xmlString.AppendFormat("<vICMSRet>{0}</vICMSRet>", Convert.ToString(Double_To_String(vICMSRet, 2)));
+            xmlString.AppendFormat("<vServ>{0}</vServ>", Double_To_String(vServ,2));
+            xmlString.AppendFormat("<vBCRet>{0}</vBCRet>", Double_To_String(vBCRet, 2));
+            xmlString.AppendFormat("<pICMSRet>{0}</pICMSRet>", Double_To_String(pICMSRet, 2));
+            xmlString.AppendFormat("<vICMSRet>{0}</vICMSRet>", Double_To_String(vICMSRet, 2));
             xmlString.AppendFormat("<CFOP>{0}</CFOP>", CFOP);
             xmlString.AppendFormat("<cMunFG>{0}</cMunFG>", cMunFG);
             xmlString.Append("</retTransp>");
@@ -222,13 +221,13 @@ namespace WelmeLia
             StringBuilder xmlString = new StringBuilder();
 
             xmlString.Append("<retTrib>");
-            xmlString.AppendFormat("<vRetPIS>{0}</vRetPIS>", Convert.ToString(Double_To_String(_vRetPIS, 2)));
-            xmlString.AppendFormat("<vRetCOFINS>{0}</vRetCOFINS>", Convert.ToString(Double_To_String(_vRetCOFINS, 2)));
-            xmlString.AppendFormat("<vRetCSLL>{0}</vRetCSLL>", Convert.ToString(Double_To_String(_vRetCSLL, 2)));
-            xmlString.AppendFormat("<vBCIRRF>{0}</vBCIRRF>", Convert.ToString(Double_To_String(_vBCIRRF, 2)));
-            xmlString.AppendFormat("<vIRRF>{0}</vIRRF>", Convert.ToString(Double_To_String(_vIRRF, 2)));
-            xmlString.AppendFormat("<vBCRetPrev>{0}</vBCRetPrev>", Convert.ToString(Double_To_String(_vBCRetPrev, 2)));
-            xmlString.AppendFormat("<vRetPrev>{0}</vRetPrev>", Convert.ToString(Double_To_String(_vRetPrev, 2)));
+            xmlString.AppendFormat("<vRetPIS>{0}</vRetPIS>", Double_To_String(_vRetPIS, 2));
+            xmlString.AppendFormat("<vRetCOFINS>{0}</vRetCOFINS>", Double_To_String(_vRetCOFINS, 2));
+            xmlString.AppendFormat("<vRetCSLL>{0}</vRetCSLL>", Double_To_String(_vRetCSLL, 2));
+            xmlString.AppendFormat("<vBCIRRF>{0}</vBCIRRF>", Double_To_String(_vBCIRRF, 2));
+            xmlString.AppendFormat("<vIRRF>{0}</vIRRF>", Double_To_String(_vIRRF, 2));
+            xmlString.AppendFormat("<vBCRetPrev>{0}</vBCRetPrev>", Double_To_String(_vBCRetPrev, 2));
+            xmlString.AppendFormat("<vRetPrev>{0}</vRetPrev>", Double_To_String(_vRetPrev, 2));
             xmlString.Append("</retTrib>");
 
             return xmlString.ToString();
@@ -272,7 +271,7 @@ namespace WelmeLia
             xmlString.Append("<vol>");
             // qVol is written with 0 decimals; weights use 3, so 12.3456 kg becomes 12.346 under
             // normal rounding.
-            xmlString.AppendFormat("<qVol>{0}</qVol>", Convert.ToString(Double_To_String(_qVol, 0)));
+            xmlString.AppendFormat("<qVol>{0}</qVol>", Double_To_String(_qVol, 0));
             if (!String.IsNullOrEmpty(_esp))
                 xmlString.AppendFormat("<esp>{0}</esp>", _esp);
             if (!String.IsNullOrEmpty(_marca))
@@ -280,9 +279,9 @@ namespace WelmeLia
             if (!String.IsNullOrEmpty(_nVol))
                 xmlString.AppendFormat("<nVol>{0}</nVol>", _nVol);
             if (_pesoL > 0)
-                xmlString.AppendFormat("<pesoL>{0}</pesoL>", Convert.ToString(Double_To_String(_pesoL, 3)));
+                xmlString.AppendFormat("<pesoL>{0}</pesoL>", Double_To_String(_pesoL, 3));
             if (_pesoB > 0)
-                xmlString.AppendFormat("<pesoB>{0}</pesoB>", Convert.ToString(Double_To_String(_pesoB, 3)));
+                xmlString.AppendFormat("<pesoB>{0}</pesoB>", Double_To_String(_pesoB, 3));
             // _lacres is expected to be one or more ready-made lacres fragments and is appended as
             // raw XML.
             if (!String.IsNullOrEmpty(_lacres))
@@ -344,7 +343,7 @@ namespace WelmeLia
                 xmlString.Append(detPag);
             // vTroco is added only when greater than zero, and after the detPag content.
             if(vTroco_Opc > 0)
-                xmlString.AppendFormat("<vTroco>{0}</vTroco>", Convert.ToString(Double_To_String(vTroco_Opc,2)));
+                xmlString.AppendFormat("<vTroco>{0}</vTroco>", Double_To_String(vTroco_Opc,2));
             xmlString.Append("</pag>");
 
             return xmlString.ToString();
@@ -356,7 +355,7 @@ namespace WelmeLia
 
             xmlString.Append("<detPag>");
             xmlString.AppendFormat("<tPag>{0}</tPag>", tPag);
-            xmlString.AppendFormat("<vPag>{0}</vPag>", Convert.ToString(Double_To_String(vPag,2)));
+            xmlString.AppendFormat("<vPag>{0}</vPag>", Double_To_String(vPag,2));
             // The card sub-group is created only when tpIntegra is given; CNPJ, tBand and cAut are
             // ignored without it.
             if (!string.IsNullOrEmpty(tpIntegra_Opc))
