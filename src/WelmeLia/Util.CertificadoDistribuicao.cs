@@ -596,7 +596,7 @@ namespace WelmeLia
             TRetEnvEvento _retEvento = null;
 
             int _nSeqEvento = 1;
-            string _CxLoterne = "";
+            string _codEvento = "";
             TEventoInfEventoDetEventoDescEvento descE = TEventoInfEventoDetEventoDescEvento.CienciaDaOperacao;
             TEventoInfEventoTpEvento idTpEvento = TEventoInfEventoTpEvento.CienciaDaOperacao;
 
@@ -604,25 +604,25 @@ namespace WelmeLia
             // value keeps the default descriptions with an empty code in the Id.
             if (tpEvento == 0)
             {
-                _CxLoterne = "210200";
+                _codEvento = "210200";
                 descE = TEventoInfEventoDetEventoDescEvento.ConfirmacaoOperacao;
                 idTpEvento = TEventoInfEventoTpEvento.ConfirmacaoOperacao;
             }
             else if (tpEvento == 1)
             {
-                _CxLoterne = "210210";
+                _codEvento = "210210";
                 descE = TEventoInfEventoDetEventoDescEvento.CienciaDaOperacao;
                 idTpEvento = TEventoInfEventoTpEvento.CienciaDaOperacao;
             }
             else if (tpEvento == 2)
             {
-                _CxLoterne = "210220";
+                _codEvento = "210220";
                 descE = TEventoInfEventoDetEventoDescEvento.DesconhecimentoDaOperacao;
                 idTpEvento = TEventoInfEventoTpEvento.DesconhecimentoDaOperacao;
             }
             else if (tpEvento == 3)
             {
-                _CxLoterne = "210240";
+                _codEvento = "210240";
                 descE = TEventoInfEventoDetEventoDescEvento.OperacaoNaoRealizada;
                 idTpEvento = TEventoInfEventoTpEvento.OperacaoNaoRealizada;
             }
@@ -636,7 +636,7 @@ namespace WelmeLia
                 _evento.infEvento = (TEventoInfEvento)XmlClassFactory("TEventoInfEvento");
                 // The Id is "ID" + 6-digit event code + 44-character key + 2-digit sequence, e.g.
                 // "ID210210" + key + "01".
-                _evento.infEvento.Id = string.Format("ID{0}{1}{2:00}", _CxLoterne, chnfe, _nSeqEvento);
+                _evento.infEvento.Id = string.Format("ID{0}{1}{2:00}", _codEvento, chnfe, _nSeqEvento);
                 // The event is addressed to organ code Item91 no matter which state is in the key.
                 _evento.infEvento.cOrgao = TCOrgaoIBGE.Item91;
                 _evento.infEvento.Item = CNPJAutor;
@@ -804,9 +804,9 @@ namespace WelmeLia
             string xml = ExecutaServico(oServico, oEnvEvento);
             return (TRetEnvEvento)CarregaXML_STR(xml, "TRetEnvEvento");
         }
-        TRetDistDFeInt ConsultaDFe (SoapHttpClientProtocol oServico, TDistDFeInt oEnvEvento)
+        TRetDistDFeInt ConsultaDFe (SoapHttpClientProtocol oServico, TDistDFeInt oDistDFeInt)
         {
-            string xml = ExecutaServico(oServico, oEnvEvento);
+            string xml = ExecutaServico(oServico, oDistDFeInt);
             return (TRetDistDFeInt)CarregaXML_STR(xml, "TRetDistDFeInt");
         }
 

@@ -53,7 +53,7 @@ namespace WelmeLia
                     case SUris.Cancelamento:
                         stUri = "infCanc";
                         break;
-                    case SUris.Initulizacao:
+                    case SUris.Inutilizacao:
                         stUri = "infInut";
                         break;
                     case SUris.Evento:
@@ -159,7 +159,7 @@ namespace WelmeLia
                 }
                 if (fEmissao == TNFeInfNFeIdeTpEmis.Normal) { strRetorno += "RS"; }
                 else if (fEmissao == TNFeInfNFeIdeTpEmis.ContingenciaSVCRS) { strRetorno += "SVRS"; }
-                else if (fEmissao == TNFeInfNFeIdeTpEmis.ContingenciaSVCAN || fEmissao == TNFeInfNFeIdeTpEmis.ContigenciaSCAN) { strRetorno += "SVAN"; }
+                else if (fEmissao == TNFeInfNFeIdeTpEmis.ContingenciaSVCAN || fEmissao == TNFeInfNFeIdeTpEmis.ContingenciaSCAN) { strRetorno += "SVAN"; }
                 return strRetorno;
             }
             private TRetInutNFe InutilizarNFe(SoapHttpClientProtocol oServico, TInutNFe oInutNFe)
@@ -486,7 +486,7 @@ namespace WelmeLia
         {
             Autorizacao,
             Cancelamento,
-            Initulizacao,
+            Inutilizacao,
             Evento
         }
     }

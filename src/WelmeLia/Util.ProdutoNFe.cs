@@ -844,21 +844,21 @@ namespace WelmeLia
         /// </summary>
         public string total(string _ICMSTot, string _ISSQNtot, string _retTrib)
         {
-            StringBuilder x = new StringBuilder();
+            StringBuilder xTotal = new StringBuilder();
 
-            x.Append("<total>");
-            x.Append(_ICMSTot);
+            xTotal.Append("<total>");
+            xTotal.Append(_ICMSTot);
             if (!string.IsNullOrEmpty(_ISSQNtot))
             {
-                x.Append(_ISSQNtot);
+                xTotal.Append(_ISSQNtot);
             }
 
             if (!string.IsNullOrEmpty(_retTrib))
             {
-                x.Append(_retTrib);
+                xTotal.Append(_retTrib);
             }
-            x.Append("</total>");
-            return x.ToString();
+            xTotal.Append("</total>");
+            return xTotal.ToString();
         }
 
         /// <summary>

@@ -588,7 +588,7 @@ namespace WelmeLia
                 AssinaturaDigital assinaturaDigital = new AssinaturaDigital();
                 // The serialized request is signed as text, then parsed back into the object. This
                 // way the Signature element travels in the object that is sent.
-                Situacoes retorno = assinaturaDigital.Assinar(msgDados, GetUri(SUris.Initulizacao), fCertificado);
+                Situacoes retorno = assinaturaDigital.Assinar(msgDados, GetUri(SUris.Inutilizacao), fCertificado);
                 if (retorno == Situacoes.Ok)
                 {
                     msgDados = assinaturaDigital.XMLStringAssinado;

@@ -148,7 +148,7 @@ namespace WelmeLia.SchemaXML
     {
         [XmlEnum("1")] Normal = 1,
         [XmlEnum("2")] ContingenciaFS = 2,
-        [XmlEnum("3")] ContigenciaSCAN = 3,
+        [XmlEnum("3")] ContingenciaSCAN = 3,
         [XmlEnum("4")] ContingenciaEPEC = 4,
         [XmlEnum("5")] ContingenciaFSDA = 5,
         [XmlEnum("6")] ContingenciaSVCAN = 6,
