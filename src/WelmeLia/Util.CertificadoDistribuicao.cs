@@ -565,8 +565,6 @@ namespace WelmeLia
 
             fNomeCertificado = nomeCertificado;
 
-            string chnfe = chaveNFe;
-
             string _xJust = xJust;
             // A justification shorter than 15 characters is replaced with 15 spaces for
             // validation, except for tpEvento 3. The original xJust is still what goes into the
@@ -580,13 +578,13 @@ namespace WelmeLia
             // This reuses the cancel validation with a dummy protocol of fifteen zeros; any
             // nonzero cStat ends the call before anything is built.
             CancelaNFEvento_Valida_Parametros(siglaWS, tipoAmbiente, nomeCertificado, versao, out msgDados, out msgRetWS, out cStat, out msgResultado,
-                chnfe, new string('0', 15), _xJust, dhEvento, out nProtocolo, out dhProtocolo, proxy, usuario, senha, licenca);
+                chaveNFe, new string('0', 15), _xJust, dhEvento, out nProtocolo, out dhProtocolo, proxy, usuario, senha, licenca);
 
             if (cStat != 0)
                 return string.Empty;
 
             EnviaManDest_Valida_Parametros(siglaWS, tipoAmbiente, nomeCertificado, versao, out msgDados, out msgRetWS, out cStat, out msgResultado,
-                chnfe, CNPJAutor, dhEvento, tpEvento, xJust, out nProtocolo, out dhProtocolo, proxy, usuario, senha, licenca);
+                chaveNFe, CNPJAutor, dhEvento, tpEvento, xJust, out nProtocolo, out dhProtocolo, proxy, usuario, senha, licenca);
 
             if (cStat != 0)
                 return string.Empty;
@@ -636,12 +634,12 @@ namespace WelmeLia
                 _evento.infEvento = (TEventoInfEvento)XmlClassFactory("TEventoInfEvento");
                 // The Id is "ID" + 6-digit event code + 44-character key + 2-digit sequence, e.g.
                 // "ID210210" + key + "01".
-                _evento.infEvento.Id = string.Format("ID{0}{1}{2:00}", _codEvento, chnfe, _nSeqEvento);
+                _evento.infEvento.Id = string.Format("ID{0}{1}{2:00}", _codEvento, chaveNFe, _nSeqEvento);
                 // The event is addressed to organ code Item91 no matter which state is in the key.
                 _evento.infEvento.cOrgao = TCOrgaoIBGE.Item91;
                 _evento.infEvento.Item = CNPJAutor;
                 _evento.infEvento.ItemElementName = ITCTypeCNPJCPF.CNPJ;
-                _evento.infEvento.chNFe = chnfe;
+                _evento.infEvento.chNFe = chaveNFe;
                 // The event time is always the local clock; the dhEvento parameter is only passed
                 // to validation.
                 _evento.infEvento.dhEvento = System.DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzzz");
@@ -662,12 +660,12 @@ namespace WelmeLia
                 #region --> Cria o documento de Envio
                 // The lot id is built from key positions 25–33 and 22–24, both parsed as integers;
                 // a non-numeric key throws and is caught as 999.
-                string _idLote = GetIdLote('C', Int32.Parse(chnfe.Substring(25, 9)), Int32.Parse(chnfe.Substring(22, 3)), 1);
+                string _idLote = GetIdLote('C', Int32.Parse(chaveNFe.Substring(25, 9)), Int32.Parse(chaveNFe.Substring(22, 3)), 1);
 
                 // Model "55" at key positions 20–21 selects NFe; anything else is treated as NFCe.
-                fMod = (chnfe.Substring(20, 2) == "55") ? TMod.Item55 : TMod.Item65;
+                fMod = (chaveNFe.Substring(20, 2) == "55") ? TMod.Item55 : TMod.Item65;
                 fAmbiente = _evento.infEvento.tpAmb;
-                fUF = GetCodUfIBGE(chnfe.Substring(0, 2));
+                fUF = GetCodUfIBGE(chaveNFe.Substring(0, 2));
 
                 _eventos = (TEnvEvento)XmlClassFactory("TEnvEvento");
                 _eventos.versao = versao;
