@@ -10,7 +10,7 @@ namespace WelmeLia.SchemaXML
     [Serializable]
     [XmlType(Namespace = "http://www.portalfiscal.inf.br/nfe")]
     [XmlRoot("inutNFe", Namespace = "http://www.portalfiscal.inf.br/nfe", IsNullable = false)]
-    public partial class TInutNFe : WelmeLiaBasicType
+    public partial class TInutNFe
     {
         public TInutNFeInfInut infInut { get; set; }
         [XmlAnyElement("Signature", Namespace = "http://www.w3.org/2000/09/xmldsig#")]
@@ -40,7 +40,7 @@ namespace WelmeLia.SchemaXML
     [Serializable]
     [XmlType(Namespace = "http://www.portalfiscal.inf.br/nfe")]
     [XmlRoot("retInutNFe", Namespace = "http://www.portalfiscal.inf.br/nfe", IsNullable = false)]
-    public partial class TRetInutNFe : WelmeLiaBasicType
+    public partial class TRetInutNFe
     {
         public TRetInutNFeInfInut infInut { get; set; }
         [XmlAttribute]

@@ -10,7 +10,7 @@ namespace WelmeLia.SchemaXML
     [Serializable]
     [XmlType(Namespace = "http://www.portalfiscal.inf.br/nfe")]
     [XmlRoot("enviNFe", Namespace = "http://www.portalfiscal.inf.br/nfe", IsNullable = false)]
-    public partial class TEnviNFe : WelmeLiaBasicType
+    public partial class TEnviNFe
     {
         public string idLote { get; set; }
         public TEnviNFeIndSinc indSinc { get; set; }
@@ -87,7 +87,7 @@ namespace WelmeLia.SchemaXML
     [Serializable]
     [XmlType(Namespace = "http://www.portalfiscal.inf.br/nfe")]
     [XmlRoot("retEnviNFe", Namespace = "http://www.portalfiscal.inf.br/nfe", IsNullable = false)]
-    public partial class TRetEnviNFe : WelmeLiaBasicType
+    public partial class TRetEnviNFe
     {
         public TAmb tpAmb { get; set; }
         public string verAplic { get; set; }
@@ -132,7 +132,7 @@ namespace WelmeLia.SchemaXML
     [Serializable]
     [XmlType(Namespace = "http://www.portalfiscal.inf.br/nfe")]
     [XmlRoot("nfeProc", Namespace = "http://www.portalfiscal.inf.br/nfe", IsNullable = false)]
-    public partial class TNfeProc : WelmeLiaBasicType
+    public partial class TNfeProc
     {
         public TNFe NFe { get; set; }
         public TProtNFe protNFe { get; set; }

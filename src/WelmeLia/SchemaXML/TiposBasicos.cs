@@ -4,14 +4,6 @@ using System.Xml.Serialization;
 namespace WelmeLia.SchemaXML
 {
     /// <summary>
-    /// Base of the NF-e messages that Util serializes with GetXML.
-    /// </summary>
-    [Serializable]
-    public abstract class WelmeLiaBasicType
-    {
-    }
-
-    /// <summary>
     /// Names the web-service client class of a service; ClientProxyFactory reads value.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
